@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.UI Button (engine UI, not rebuilt).
+namespace UnityEngine.UI
+{
+    public class Button : Behaviour
+    {
+        public bool interactable { get; set; } = true;
+    }
+}
