@@ -24,7 +24,15 @@ public static class Program
             Screen.width = int.Parse(size[0], Inv);
             Screen.height = int.Parse(size[1], Inv);
         }
-        Scenes.Build(args[0]);
+        try
+        {
+            Scenes.Build(args[0]);
+        }
+        catch (ArgumentException e)
+        {
+            Console.WriteLine(e.Message);
+            return 1;
+        }
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null) Execute(line);
         return 0;

@@ -48,7 +48,7 @@ public class DragShowController : MonoBehaviour {
         // Worked example: a screen delta of (0,1) gives 360-(90+90)=180, and (1,0) gives 270.
         return 360f - (Mathf.Atan2(v2.y, v2.x) * Mathf.Rad2Deg + 90f);
     }
-    public void setNewActiveTouchPoint(Vector2 touchPoint, float strength) {
+    public void setNewActiveTouchPoint(Vector2 touchPoint, float strength = 0f) {
         Ray ray = mainCamera.ScreenPointToRay(touchPoint);
         Plane p = new Plane(Vector3.up, transform.position);
         float d = 0;

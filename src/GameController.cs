@@ -741,7 +741,7 @@ public class GameController : MonoBehaviour
 			{
 				setPos = UnityEngine.Random.Range(0, intersectionPool.Count);
 			}
-			Section val = intersectionPool[UnityEngine.Random.Range(0, intersectionPool.Count)];
+			Section val = intersectionPool[setPos];
 			// Both modifiers are capped at 1 so traffic does not go past its max once the score
 			// passes the threshold.
 			float carScoreModifier = (float)currentScore / scoreUntilMaxCars;

@@ -19,12 +19,14 @@ namespace UnityEngine
 
         public static void Clear()
         {
+            foreach (Component c in components.ToArray()) if (c.gameObject.activeInHierarchy) Disable(c);
             objects.Clear();
             components.Clear();
             loading = false;
             fixedAccumulator = 0f;
             Time.Reset();
             Input.Reset();
+            Application.quitRequested = false;
         }
 
         public static void BeginLoad() => loading = true;

@@ -1,0 +1,9 @@
+/// <summary>
+/// Effects AudioManager plays; the int value indexes AudioManager.audioClips.
+/// </summary>
+public enum MainAudioType
+{
+	CashCollect,
+	PointAdd,
+	Alarm
+}

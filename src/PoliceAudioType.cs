@@ -1,0 +1,7 @@
+/// <summary>
+/// Clips PoliceAudioManager plays.
+/// </summary>
+public enum PoliceAudioType
+{
+	Random
+}
