@@ -63,9 +63,9 @@ public static class Program
                 default: Console.WriteLine("unknown command: " + line.Trim()); break;
             }
         }
-        catch (Exception e) when (!(e is TargetInvocationException))
+        catch (Exception e)
         {
-            Console.WriteLine("bad command: " + line.Trim() + " (" + e.Message + ")");
+            Console.WriteLine("error in '" + line.Trim() + "': " + e.GetType().Name + ": " + e.Message);
         }
     }
 
@@ -93,7 +93,8 @@ public static class Program
     // What a wired UI button or animation event does: the public method on the scene's component of that type.
     static void Click(string type, string method, string arg)
     {
-        Component target = Object.FindObjectsOfType<Component>(true).FirstOrDefault(c => c.GetType().Name == type);
+        Component target = Object.FindObjectsOfType<Component>(true)
+            .Where(c => c.GetType().Name == type).OrderBy(c => !c.gameObject.activeInHierarchy).FirstOrDefault();
         if (target == null)
         {
             Console.WriteLine("no component " + type);

@@ -7,7 +7,6 @@ using TMPro.Examples;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 public static class Scenes
 {
@@ -24,9 +23,7 @@ public static class Scenes
             _ => throw new ArgumentException("unknown scene " + name + " (" + string.Join(", ", Names) + ")")
         };
         // Unload the previous scene (its behaviours get OnDisable), then start clean.
-        foreach (GameObject g in Engine.objects.Where(g => g.transform.parent == null).ToArray()) g.SetActive(false);
         Engine.Clear();
-        Application.quitRequested = false;
         GameController.instance = null;
         AudioManager.instance = null;
         UnityEngine.Random.InitState(1);
@@ -96,7 +93,6 @@ public static class Scenes
     {
         var t = Make<TextMeshPro>(name, parent, x, y, z);
         t.text = text;
-        t.raycastTarget = false;
         return t;
     }
 
@@ -181,7 +177,7 @@ public static class Scenes
     {
         sections = Enumerable.Range(0, sectionCount).Select(i =>
         {
-            var s = Make<Section>("Section" + i, null, 0f, 0f, 0f);
+            var s = Make<Section>("Section" + i);
             s.roads = new Road[0];
             s.allPhysicsObjects = new[] { Prop("Section" + i + "Cone", s.transform, i % 2 == 0 ? -5.5f : 5.5f, 4f) };
             return s;
@@ -211,13 +207,13 @@ public static class Scenes
     {
         float dir = r == 0 ? 1f : -1f;
         var road = Make<Road>("Road" + i + r, intersection, 0f, 0f, r == 0 ? -3f : 3f);
-        road.path = new[] { Go("Road" + i + r + "Start", road.transform, -16f * dir).transform, Go("Road" + i + r + "End", road.transform, 16f * dir).transform };
+        road.path = new[] { Go("Road" + i + r + "Start", road.transform, -16f * dir, 0.5f).transform, Go("Road" + i + r + "End", road.transform, 16f * dir, 0.5f).transform };
         road.minSizeBetween = 0.05f;
         road.maxSizeBetween = 0.2f;
         road.maxVehiclesOnRoad = 2;
         road.allVehicles = Enumerable.Range(0, 3).Select(v =>
         {
-            GameObject g = Go("Traffic" + i + r + v, road.transform, 0f, 0.5f, 0f, "PhysicsObstacle");
+            GameObject g = Go("Traffic" + i + r + v, road.transform, 0f, 0f, 0f, "PhysicsObstacle");
             Body(g);
             var vehicle = g.AddComponent<Vehicle>();
             vehicle.road = road;
@@ -308,6 +304,8 @@ public static class Scenes
         RectTransform safe = UI("SafeArea", canvas.transform, 0.5f, 0.5f, 1f, 1f);
         var fixer = safe.gameObject.AddComponent<SafeRectFixer>();
         fixer.canvas = canvas; fixer.canvasScaler = scaler; fixer.thisRect = safe; fixer.scoreT = scoreText.transform;
+        safe.gameObject.AddComponent<SafeRectInsetPositioning>();
+        Make<CustomIsPointerOverGameObject>("EventSystem");
         TextMeshProUGUI cashText = Text("CashText", safe, "0", 0.85f, 0.95f, 0.25f);
 
         // Cop gauge: the icon moves between the path ends; the mask follows it while its image stays put.
@@ -358,10 +356,10 @@ public static class Scenes
         // Pre-game panel: buttons along the bottom; the rest of the screen starts a run.
         var preGame = UI("PreGamePanel", safe, 0.5f, 0.5f, 1f, 1f).gameObject.AddComponent<PreGamePanelController>();
         Text("PlayText", preGame.transform, "DRAG TO PLAY", 0.5f, 0.55f);
-        Image shopButton = Btn("ShopButton", preGame.transform, 0.2f, 0.08f, "CARS");
-        Btn("ChallengesButton", preGame.transform, 0.5f, 0.08f, "CHALLENGES");
-        Btn("SettingsButton", preGame.transform, 0.8f, 0.08f, "SETTINGS");
-        preGame.newCarImage = Img("NewCarImage", shopButton.transform, 0.28f, 0.11f, 0.05f, 0.03f).gameObject;
+        Image shopButton = Btn("ShopButton", preGame.transform, 0.2f, 0.8f, "CARS");
+        Btn("ChallengesButton", preGame.transform, 0.5f, 0.8f, "CHALLENGES");
+        Btn("SettingsButton", preGame.transform, 0.8f, 0.8f, "SETTINGS");
+        preGame.newCarImage = Img("NewCarImage", shopButton.transform, 0.28f, 0.83f, 0.05f, 0.03f).gameObject;
         Animator badge = Anim(preGame.newCarImage, "CarAvailableShow").State("CarAvailableShow", 0.3f).State("CarAvailableHide", 0.3f, null, new CashProjectorBehavior());
         preGame.newCarImage.SetActive(false);
         Animator preGameAnimator = Anim(preGame.gameObject, "Show").State("Show", 0.5f, "onShowComplete").State("PanelHide", 0.4f, "onHide", new PreGamePanelHideBehavior());
@@ -416,11 +414,11 @@ public static class Scenes
         achievements.challenges = new[]
         {
             Ch("High Scorer", "Reach a score of {0}", 25, 50, 100, 250),
-            Ch("Most Wanted", "Get caught by the police {0} times", 1, 5, 10),
-            Ch("Collector", "Unlock {0} cars", 1, 2),
-            Ch("Close Calls", "Have a close call in {0} runs", 5, 20, 50),
-            Ch("Airtime", "Hit a ramp in {0} runs", 1, 5, 10),
-            Ch("Exterminator", "Squash {0} bugs", 1, 3),
+            Ch("Most Wanted", "Police catches: {0}", 1, 5, 10),
+            Ch("Collector", "Cars unlocked: {0}", 1, 2),
+            Ch("Close Calls", "Runs with a close call: {0}", 5, 20, 50),
+            Ch("Airtime", "Runs with a jump: {0}", 1, 5, 10),
+            Ch("Exterminator", "Bugs squashed: {0}", 1, 3),
         };
         achievements.panelController = challengesPanel;
         achievements.showController = popup;

@@ -172,6 +172,7 @@ public class TutorialGameController : MonoBehaviour {
         playerCash += amount;
         // Saved at once so cash collected in a run persists even if the run never ends.
         PlayerPrefs.SetInt("player_cash", playerCash);
+        updateCashText();
     }
 
     public void addPoint() {

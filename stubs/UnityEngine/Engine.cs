@@ -85,6 +85,7 @@ namespace UnityEngine
                 if (pending.Length == 0) return;
                 foreach (Component c in pending)
                 {
+                    if (c.started || !((Behaviour)c).isActiveAndEnabled) continue;
                     c.started = true;
                     Invoke(c, "Start");
                 }
