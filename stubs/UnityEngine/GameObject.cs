@@ -25,7 +25,6 @@ namespace UnityEngine
         internal Component Attach(Component c)
         {
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             Engine.components.Add(c);
             return c;
