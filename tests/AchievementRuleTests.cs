@@ -64,14 +64,14 @@ public class AchievementRuleTests
 		Assert.Equal(am.challenges.Length, saved.data.Length);
 		Assert.All(saved.data, d => Assert.Equal((0, 0), (d.currentLevel, d.currentProgress)));
 
-		am.checkScore(120); // stages 25, 50, 100, 250: three levels in one call
+		am.checkScore(100); // stages 25, 50, 100, 250: three levels in one call, the last one met exactly
 		Assert.Equal(new[]
 		{
 			"High Scorer - LEVEL 1 | Reach a score of 25 | +50",
 			"High Scorer - LEVEL 2 | Reach a score of 50 | +100",
 			"High Scorer - LEVEL 3 | Reach a score of 100 | +250",
 		}, popups(am));
-		Assert.Equal((3, 120), (data(am, ChallengeType.Score).currentLevel, data(am, ChallengeType.Score).currentProgress));
+		Assert.Equal((3, 100), (data(am, ChallengeType.Score).currentLevel, data(am, ChallengeType.Score).currentProgress));
 		am.checkScore(200);
 		Assert.Empty(popups(am));
 		am.incrementChallenge(ChallengeType.Collector);

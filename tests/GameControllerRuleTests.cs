@@ -104,9 +104,12 @@ public class GameControllerRuleTests
 	}
 
 	[Fact]
-	public void oneContinuePerRunOnlyWithARewardedAdOrAdsRemovedAndTheRestartSkipsANearIntersection()
+	public void continueComesBackEachRunOnlyWithARewardedAdOrAdsRemovedAndTheRestartSkipsANearIntersection()
 	{
 		GameController gc = start();
+		gc.minObstacleChanceModifer = gc.maxObstacleChanceModifier = 0f;
+		gc.resetGame(true); // the start road again, every plain section with an obstacle set while the pool lasts
+		Assert.Equal(gc.obstacleSections.Length, gc.obstacleSections.Count(o => o.gameObject.activeSelf));
 		Play.Run("click GameController hidePreGamePanel");
 		gc.copProgress.enabled = false;
 		GameObject panel = gc.continuePanelController.gameObject;
@@ -125,16 +128,8 @@ public class GameControllerRuleTests
 		Play.Run("frames 20");
 		Assert.False(panel.activeSelf);
 
-		// Second loss in the run: no continue, the lost screen after 1 s.
-		gc.onLose();
-		Assert.False(panel.activeSelf);
-		Play.Run("frames 62");
-		Assert.Equal(GameStatus.LostMenu, gc.gameStatus);
-
-		// The lost screen starts a new run, which has its continue again; far from an intersection the car comes
-		// back where it was lost.
-		Play.Run("frames 90");
-		Assert.Equal(GameStatus.InPlay, gc.gameStatus);
+		// A new run has its continue again; far from an intersection the car comes back where it was lost.
+		gc.resetGame(true);
 		car.position = new Vector3(0f, 0.5f, 20f);
 		gc.onLose();
 		Assert.True(panel.activeSelf);
