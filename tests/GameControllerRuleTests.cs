@@ -138,7 +138,7 @@ public class GameControllerRuleTests
 		Play.Run("frames 20");
 
 		// No network has a rewarded ad: no continue, unless ads were removed.
-		typeof(Advertisement).GetProperty("isInitialized").SetValue(null, false);
+		Advertisement.ready = false;
 		Chartboost.setAutoCacheAds(false);
 		Play.Find("AdMediator").SendMessage("onAppLovinEventReceived", "LOADREWARDEDFAILED");
 		Assert.False(gc.adMediator.adAvailable(true));

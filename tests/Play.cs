@@ -17,6 +17,7 @@ public static class Play
 		Screen.width = width;
 		Screen.height = height;
 		Advertisement.result = ShowResult.Finished;
+		Advertisement.ready = true;
 		UnityPurchasing.approveNextPurchase = false;
 		Scenes.Build(scene);
 	}

@@ -17,6 +17,8 @@ namespace UnityEngine.Advertisements
     {
         // The outcome every placement show reports; a test may set Skipped or Failed.
         public static ShowResult result = ShowResult.Finished;
+        // Whether a placement has an ad loaded once initialized; a test may clear it.
+        public static bool ready = true;
 
         public static bool isInitialized { get; private set; }
 
@@ -26,9 +28,9 @@ namespace UnityEngine.Advertisements
             Debug.Log("Unity Ads: initialize " + gameId);
         }
 
-        public static bool IsReady() => isInitialized;
+        public static bool IsReady() => isInitialized && ready;
 
-        public static bool IsReady(string placementId) => isInitialized;
+        public static bool IsReady(string placementId) => isInitialized && ready;
 
         public static void Show()
         {
