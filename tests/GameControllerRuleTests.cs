@@ -7,17 +7,10 @@ using Xunit;
 
 public class GameControllerRuleTests
 {
-	static GameController start()
-	{
-		Play.Start("game");
-		Play.Run("click HowToPlayPanelController hide");
-		return GameController.instance;
-	}
-
 	[Fact]
 	public void roadPlacesAnIntersectionAfterEachRunAndRecyclesTheOldestPieceWithItsAttachments()
 	{
-		GameController gc = start();
+		GameController gc = Play.StartGame();
 		gc.minObstacleChanceModifer = gc.maxObstacleChanceModifier = 0f; // no skip: each plain section asks for a set
 		gc.minIntersectionDifference = 3;
 		gc.maxIntersectionDifference = 4; // exclusive: every later run is 3 sections
@@ -60,7 +53,7 @@ public class GameControllerRuleTests
 	[Fact]
 	public void unlockCarTakesThePriceSelectNewCarIgnoresALockedCarAndTheNewCarFlagFollowsCash()
 	{
-		GameController gc = start();
+		GameController gc = Play.StartGame();
 		bool flagWith(int cash)
 		{
 			gc.playerCash = cash;
@@ -95,7 +88,7 @@ public class GameControllerRuleTests
 	[Fact]
 	public void scoreIsScaledDistancePlusPoints()
 	{
-		GameController gc = start();
+		GameController gc = Play.StartGame();
 		gc.activeCar.transform.position = new Vector3(0f, 0.5f, 56.5f);
 		gc.addPoint();
 		gc.addPoint();
@@ -106,7 +99,7 @@ public class GameControllerRuleTests
 	[Fact]
 	public void continueComesBackEachRunOnlyWithARewardedAdOrAdsRemovedAndTheRestartSkipsANearIntersection()
 	{
-		GameController gc = start();
+		GameController gc = Play.StartGame();
 		gc.minObstacleChanceModifer = gc.maxObstacleChanceModifier = 0f;
 		gc.resetGame(true); // the start road again, every plain section with an obstacle set while the pool lasts
 		Assert.Equal(gc.obstacleSections.Length, gc.obstacleSections.Count(o => o.gameObject.activeSelf));

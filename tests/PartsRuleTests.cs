@@ -5,17 +5,10 @@ using Xunit;
 
 public class PartsRuleTests
 {
-	static GameController start()
-	{
-		Play.Start("game");
-		Play.Run("click HowToPlayPanelController hide");
-		return GameController.instance;
-	}
-
 	[Fact]
 	public void copBarLightsAboveTheShowTimeVoiceOncePerRunLoseAtOneAndSubtractStopsAtZero()
 	{
-		GameController gc = start();
+		GameController gc = Play.StartGame();
 		ProgressBarCopCar bar = gc.copProgress; // disabled until a run starts: only these calls move it
 		GameObject lights = bar.policeLights.gameObject;
 		AudioSource voice = AudioManager.instance.policeAudioManager.player;
@@ -52,7 +45,7 @@ public class PartsRuleTests
 	[Fact]
 	public void audioTakesSourcesInTurnKeepsTheSirenMutedWhileSoundIsOffAndPlaysTheNextTrack()
 	{
-		start();
+		Play.StartGame();
 		AudioManager am = AudioManager.instance;
 		string[] clips() => am.players.Select(p => p.clip?.name).ToArray();
 		Assert.Equal(new string[3], clips());
@@ -90,7 +83,7 @@ public class PartsRuleTests
 	[Fact]
 	public void graphicsPresetsSetShadowsAndFrameRateAndAnUnknownValueIsOnlySaved()
 	{
-		start();
+		Play.StartGame();
 		Light light = Play.Get<GraphicsSettingsHandler>().mainLight;
 		(LightShadows, LightShadowResolution, int) now() => (light.shadows, light.shadowResolution, Application.targetFrameRate);
 		var presets = new[]
@@ -115,7 +108,7 @@ public class PartsRuleTests
 	[Fact]
 	public void playerCarSteersFromTheSavedHeadingIgnoresInputWhileLockedAndEachTagHasItsOutcome()
 	{
-		GameController gc = start();
+		GameController gc = Play.StartGame();
 		PlayerCar car = gc.activeCar;
 		Transform t = car.transform;
 		float heading() => ((t.localEulerAngles.y % 360f) + 360f) % 360f;
@@ -209,7 +202,7 @@ public class PartsRuleTests
 	[Fact]
 	public void carShopRefusesAPurchaseWithoutTheCashAndCellsShowTheirState()
 	{
-		GameController gc = start();
+		GameController gc = Play.StartGame();
 		CarSelectionPanelController shop = Play.Get<CarSelectionPanelController>();
 		gc.playerCash = 499;
 		Play.Run("click CarSelectionPanelController show");

@@ -22,6 +22,14 @@ public static class Play
 		Scenes.Build(scene);
 	}
 
+	// The game scene past its first-start How to Play panel.
+	public static GameController StartGame()
+	{
+		Start("game");
+		Run("click HowToPlayPanelController hide");
+		return GameController.instance;
+	}
+
 	// Runs the commands and returns what they printed; a command that threw fails the test.
 	public static string Run(params string[] commands)
 	{
