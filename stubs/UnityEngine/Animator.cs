@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public string name;
         public float length;
-        public bool IsName(string stateName) => name == stateName;
     }
 
     public class StateMachineBehaviour
@@ -52,7 +51,6 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 
         void OnEnable()
         {

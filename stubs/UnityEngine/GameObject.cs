@@ -55,9 +55,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T);
 
-        public T GetComponentInChildren<T>() =>
-            (T)(object)Engine.Subtree(this).Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(c => c is T);
-
         public bool CompareTag(string t) => tag == t;
 
         public void SendMessage(string methodName, object value = null) => Engine.Send(this, methodName, value, true);

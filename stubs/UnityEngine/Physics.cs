@@ -48,7 +48,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
 
         internal static Collider Of(GameObject go) => go.GetComponent<Collider>() ?? go.AddComponent<Collider>();
     }

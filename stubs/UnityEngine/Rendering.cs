@@ -43,13 +43,7 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get => positions.Length;
-            set { var p = new Vector3[value]; System.Array.Copy(positions, p, System.Math.Min(value, positions.Length)); positions = p; }
-        }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class SpriteRenderer : Renderer
@@ -114,7 +108,6 @@ namespace UnityEngine
     {
         public LightShadows shadows { get; set; }
         public Rendering.LightShadowResolution shadowResolution { get; set; } = Rendering.LightShadowResolution.FromQualitySettings;
-        public float intensity { get; set; } = 1f;
     }
 
     public class ParticleSystem : Component
@@ -141,6 +134,5 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public TextAnchor anchor { get; set; }
         public Color color { get; set; } = Color.white;
-        public float characterSize { get; set; } = 1f;
     }
 }
