@@ -194,11 +194,11 @@ public class AchievementsManager : MonoBehaviour
         //Get the highest level achieved
         for(int x = 0; x < challenges[index].stages.Length; x++)
         {
-            highestAchieved = x;
             if(challenges[index].stages[x] > score)
             {
                 break;
             }
+            highestAchieved = x + 1;
         }
         if(highestAchieved > playerData.data[index].currentLevel)
         {
@@ -206,7 +206,7 @@ public class AchievementsManager : MonoBehaviour
             //We achieved more levels
             int diff = highestAchieved - playerData.data[index].currentLevel;
             // Queues one popup per level, from the saved level up to but not including
-            // highestAchieved.
+            // highestAchieved, the number of stages met (stages.Length once all are met).
             for(int x = playerData.data[index].currentLevel; x < playerData.data[index].currentLevel + diff; x++)
             {
                 var reward_index = x;

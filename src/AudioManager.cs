@@ -97,6 +97,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (soundEnabled) {
 			players[activeAudioSource].clip = audioClips[(int)type];
+			players[activeAudioSource].volume = 1f;
 			players[activeAudioSource].Play();
 			StartCoroutine(playAudioForSeconds(players[activeAudioSource], seconds, activeID));
 			activeID += 1;
@@ -124,6 +125,13 @@ public class AudioManager : MonoBehaviour
 		{
 			StopCoroutine(activeCoRoutines[type]);
 			activeCoRoutines.Remove(type);
+			foreach (AudioSource player in players)
+			{
+				if (player.clip == audioClips[(int)type])
+				{
+					player.Stop();
+				}
+			}
 		}
 	}
 
@@ -133,14 +141,14 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	public void playAudioTypeUntilInterrupt(MainAudioType type)
 	{
+		interruptAudioType(type);
 		players[activeAudioSource].clip = audioClips[(int)type];
 		if (soundEnabled)
 		{
 			players[activeAudioSource].volume = .15f;
 			players[activeAudioSource].Play();
 		}
-		// A second call for the same type replaces the stored coroutine, and only the newest one
-		// can be stopped.
+		// A second call for the same type first interrupts the one already playing.
 		activeCoRoutines[type] = StartCoroutine(playAudioUntilStopped(players[activeAudioSource], activeID));
 		activeID += 1;
 		activeAudioSource = (activeAudioSource + 1) % players.Length;
@@ -148,9 +156,11 @@ public class AudioManager : MonoBehaviour
 
 	private IEnumerator playAudioUntilStopped(AudioSource player, int instanceID)
 	{
+		AudioClip clip = player.clip;
 		float time = 0f;
-		// Loops for about 10000 seconds, restarting the clip whenever it ends while sound is on.
-		while (time < 10000f)
+		// Loops for about 10000 seconds, restarting the clip whenever it ends while sound is on, until
+		// the round-robin hands the source to another clip.
+		while (time < 10000f && player.clip == clip)
 		{
 			time += Time.deltaTime;
 			if (!player.isPlaying && soundEnabled)

@@ -166,11 +166,10 @@ public class ChallengesPanelController : MonoBehaviour
     {
         int currentProgress = GameController.instance.achievementsManager.playerData.data[index].currentProgress;
 
-        int currentLevel = GameController.instance.achievementsManager.playerData.data[index].currentLevel;
+        // The score challenge saves stages.Length once every stage is met, so the row stays on the last stage.
+        int currentLevel = Mathf.Min(GameController.instance.achievementsManager.playerData.data[index].currentLevel, GameController.instance.achievementsManager.challenges[index].stages.Length - 1);
 
 
-        // Reading stages with currentLevel throws if the saved level is outside the challenge's
-        // stages array.
         int progressNeeded = GameController.instance.achievementsManager.challenges[index].stages[currentLevel];
 
         // For example, 3 of 10 gives 0.3; zero progressNeeded gives infinity or NaN.
@@ -182,7 +181,7 @@ public class ChallengesPanelController : MonoBehaviour
 
         if (GameController.instance.achievementsManager.challenges[index].hasStages)
         {
-            titleString += " - LEVEL " + (GameController.instance.achievementsManager.playerData.data[index].currentLevel + 1).ToString();
+            titleString += " - LEVEL " + (currentLevel + 1).ToString();
         }
 
 

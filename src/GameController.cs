@@ -818,6 +818,7 @@ public class GameController : MonoBehaviour
 					os.gameObject.SetActive(true);
 					os.resetPhysicsObjects();
 					os.transform.position = val.transform.position;
+					os.transform.localScale = Vector3.one;
 
 					bool shouldFlip = UnityEngine.Random.Range(0f, 1000f) > 500f;
 					if (shouldFlip)

@@ -34,7 +34,7 @@ public class InputController : MonoBehaviour
 
 	void handleTouch(Touch touch)
 	{
-		if (!CustomIsPointerOverGameObject.IsPointerOverUIObject())
+		if (!CustomIsPointerOverGameObject.IsPointerOverUIObject() || touch.phase == TouchPhase.Ended)
 		{
 			if (touch.phase == TouchPhase.Began)
 			{

@@ -100,7 +100,7 @@ public class Road : MonoBehaviour
 	//return how much we need to move forward. Let's us put some spacing in between transistions, just so they don't get bunched on t
 	private float addVehicle(float progress = 0.0f, bool original = false)
 	{
-		// An empty pool returns a gap of 0 and schedules no follow-up spawn.
+		// An empty pool returns a gap of 0; outside the setup, the chain tries again next frame.
 		if(availableVehicles.Count > 0)
 		{
 			//grab a random available
@@ -173,6 +173,8 @@ public class Road : MonoBehaviour
 		else
 		{
 			//eh probz
+			if(!original)
+				StartCoroutine(addNextVehicle(0.0f));
 			return 0.0f;
 		}
 	}

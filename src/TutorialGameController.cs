@@ -378,6 +378,7 @@ public class TutorialGameController : MonoBehaviour {
                     oS.resetPhysicsObjects();
 
                     oS.transform.position = s.transform.position;
+                    oS.transform.localScale = Vector3.one;
                     // Even chance to mirror the obstacle layout along X.
                     bool isBackwards = Random.Range(0f, 1000f) > 500f;
                     if(isBackwards) {

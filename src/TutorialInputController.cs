@@ -29,7 +29,7 @@ public class TutorialInputController : MonoBehaviour {
     }
 
     private void handleTouch(Touch touch) {
-        if(!CustomIsPointerOverGameObject.IsPointerOverUIObject()) {
+        if(!CustomIsPointerOverGameObject.IsPointerOverUIObject() || touch.phase == TouchPhase.Ended) {
             if(touch.phase == TouchPhase.Began) {
                 startNeedsSetup = false;
                 gameController.activeCar.savePosition();

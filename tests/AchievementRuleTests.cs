@@ -74,10 +74,14 @@ public class AchievementRuleTests
 		Assert.Equal((3, 100), (data(am, ChallengeType.Score).currentLevel, data(am, ChallengeType.Score).currentProgress));
 		am.checkScore(200);
 		Assert.Empty(popups(am));
+		am.checkScore(300); // past the last stage: its level is awarded once
+		Assert.Equal(new[] { "High Scorer - LEVEL 4 | Reach a score of 250 | +250" }, popups(am));
+		am.checkScore(400);
+		Assert.Empty(popups(am));
 		am.incrementChallenge(ChallengeType.Collector);
 
 		am = start(keepPrefs: true);
-		Assert.Equal(3, data(am, ChallengeType.Score).currentLevel);
+		Assert.Equal(4, data(am, ChallengeType.Score).currentLevel);
 		Assert.Equal((1, 1), (data(am, ChallengeType.Collector).currentLevel, data(am, ChallengeType.Collector).currentProgress));
 	}
 

@@ -281,6 +281,9 @@ public class JobTests
 		string o = Play.Run("enter PlayerCar0 " + any<CashController>(), "click PlayerCar onCloseCall 0,0,0", "frames 30", "show");
 		Assert.Equal("1", Play.Text(o, "CashText"));
 		Assert.Equal("1", Play.Text(o, "ScoreText"));
+		// A fourth effect takes the alarm's source; the alarm loop does not replay it once it ends.
+		Play.Run("click PlayerCar onCloseCall 0,0,0", "frames 60");
+		Assert.DoesNotContain(Play.Get<AudioManager>().players, s => s.clip.name != "Alarm" && s.isPlaying);
 	}
 
 	[Fact]

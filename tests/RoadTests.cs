@@ -61,5 +61,11 @@ public class RoadTests
 		// The one left in the pool is the returned car, so the chain's next spawn takes it again.
 		Assert.True(first.gameObject.activeSelf);
 		Assert.True(first.progress < 0.5f);
+
+		// One car: the chain finds the pool empty while it is on the road and spawns it again once it is back.
+		var (lone, one) = buildRoad(1);
+		lone.setRoadInfo(1f, 1);
+		Engine.Frames(70);
+		Assert.True(one[0].gameObject.activeSelf && one[0].progress < 0.5f);
 	}
 }
