@@ -741,7 +741,7 @@ public class GameController : MonoBehaviour
 			{
 				setPos = UnityEngine.Random.Range(0, intersectionPool.Count);
 			}
-			Section val = intersectionPool[setPos];
+			Section section = intersectionPool[setPos];
 			// Both modifiers are capped at 1 so traffic does not go past its max once the score
 			// passes the threshold.
 			float carScoreModifier = (float)currentScore / scoreUntilMaxCars;
@@ -755,56 +755,56 @@ public class GameController : MonoBehaviour
 				speedScoreModifier = 1.0f;
 			}
 
-			intersectionPool.Remove(val);
-			usedPool.Enqueue(val);
+			intersectionPool.Remove(section);
+			usedPool.Enqueue(section);
 			// The max is exclusive, so spacing runs from minIntersectionDifference to
 			// maxIntersectionDifference-1 sections.
 			sectionsUntilIntersection = UnityEngine.Random.Range(minIntersectionDifference, maxIntersectionDifference);
 
 			//Because rolling section is remove from math
-			val.transform.position = new Vector3(0f, 0f, currentZ);
-			val.gameObject.SetActive(true);
+			section.transform.position = new Vector3(0f, 0f, currentZ);
+			section.gameObject.SetActive(true);
 
-			if (val.isIntersection)
+			if (section.isIntersection)
 			{
 				float carSpeed = Mathf.Lerp(minCarSpeed, maxCarSpeed, speedScoreModifier);
 				int carCount = (int)Mathf.FloorToInt(Mathf.Lerp(minCarsOnRoad, maxCarsOnRoad, carScoreModifier));
 				if (isStart)
 				{
-					val.setRoadInfo(startCarSpeed, startCarsOnRoad);
+					section.setRoadInfo(startCarSpeed, startCarsOnRoad);
 				}
 				else
 				{
-					val.setRoadInfo(carSpeed, carCount);
+					section.setRoadInfo(carSpeed, carCount);
 				}
 
-				checkAndAddCash(currentZ, val);
+				checkAndAddCash(currentZ, section);
 			}
 		}
 		else
 		{
 			lastWasIntersection = false;
 
-			Section val;
+			Section section;
 			if (isInitial)
 			{
-				val = sectionPool[0];
+				section = sectionPool[0];
 			}
 			else
 			{
-				val = sectionPool[UnityEngine.Random.Range(0, sectionPool.Count)];
+				section = sectionPool[UnityEngine.Random.Range(0, sectionPool.Count)];
 			}
 
-			val.resetAllPhysicsObjects();
+			section.resetAllPhysicsObjects();
 
-			sectionPool.Remove(val);
-			usedPool.Enqueue(val);
+			sectionPool.Remove(section);
+			usedPool.Enqueue(section);
 			sectionsUntilIntersection--;
 
 
 			//Because rolling section is remove from math
-			val.transform.position = new Vector3(0f, 0f, currentZ);
-			val.gameObject.SetActive(true);
+			section.transform.position = new Vector3(0f, 0f, currentZ);
+			section.gameObject.SetActive(true);
 			if (obstacleSectionPool.Count > 0)
 			{
 				// obstacleModifier is the chance to skip: at 0.3 about 70% of sections get an
@@ -817,7 +817,7 @@ public class GameController : MonoBehaviour
 					obstacleSectionPool.RemoveAt(choice);
 					os.gameObject.SetActive(true);
 					os.resetPhysicsObjects();
-					os.transform.position = val.transform.position;
+					os.transform.position = section.transform.position;
 					os.transform.localScale = Vector3.one;
 
 					bool shouldFlip = UnityEngine.Random.Range(0f, 1000f) > 500f;
@@ -827,7 +827,7 @@ public class GameController : MonoBehaviour
 						os.transform.localScale = new Vector3(-1f, 1f, 1f);
 					}
 
-					val.attachedObstacleSection = os;
+					section.attachedObstacleSection = os;
 				}
 			}
 
@@ -835,7 +835,7 @@ public class GameController : MonoBehaviour
 			//Add at final 
 			if (!isStart)
 			{
-				checkAndAddCash(currentZ, val);
+				checkAndAddCash(currentZ, section);
 			}
 		}
 

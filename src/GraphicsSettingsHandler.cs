@@ -36,33 +36,33 @@ public class GraphicsSettingsHandler : MonoBehaviour
 
     public void setNewGraphicsSetting(int newSetting, bool isNewSetting)
     {
-        GraphicsSetting newGrap = (GraphicsSetting)newSetting;
-		string nameGrap = string.Empty;
-        if (newGrap == GraphicsSetting.Low)
+        GraphicsSetting graphicsSetting = (GraphicsSetting)newSetting;
+		string settingName = string.Empty;
+        if (graphicsSetting == GraphicsSetting.Low)
         {
-		    nameGrap = "Low";
+		    settingName = "Low";
             mainLight.shadowResolution = UnityEngine.Rendering.LightShadowResolution.Low;
             mainLight.shadows = LightShadows.None;
 			// Each preset also sets the frame rate, overriding the 60 set in GameController.Start.
 			Application.targetFrameRate = 30;
         }
-        else if (newGrap == GraphicsSetting.Med)
+        else if (graphicsSetting == GraphicsSetting.Med)
         {
-			nameGrap = "Medium";
+			settingName = "Medium";
             mainLight.shadowResolution = UnityEngine.Rendering.LightShadowResolution.Low;
             mainLight.shadows = LightShadows.Hard;
 			Application.targetFrameRate = 45;
         }
-        else if (newGrap == GraphicsSetting.High)
+        else if (graphicsSetting == GraphicsSetting.High)
         {
-			nameGrap = "High";
+			settingName = "High";
             mainLight.shadowResolution = UnityEngine.Rendering.LightShadowResolution.FromQualitySettings;
             mainLight.shadows = LightShadows.Soft;
 			Application.targetFrameRate = 60;
         }
-        else if (newGrap == GraphicsSetting.Ultra)
+        else if (graphicsSetting == GraphicsSetting.Ultra)
         {
-			nameGrap = "Ultra";
+			settingName = "Ultra";
             mainLight.shadowResolution = UnityEngine.Rendering.LightShadowResolution.High;
             mainLight.shadows = LightShadows.Soft;
 			Application.targetFrameRate = 60;
@@ -76,7 +76,7 @@ public class GraphicsSettingsHandler : MonoBehaviour
 		if(isNewSetting)
 		{
 			// Analytics only for user changes, not for loading the saved setting at startup.
-			GameController.instance.analytics.logEvent("new_graphics_setting",new Dictionary<string, object>() { { "setting", nameGrap}});
+			GameController.instance.analytics.logEvent("new_graphics_setting",new Dictionary<string, object>() { { "setting", settingName}});
 		}
     }
 }

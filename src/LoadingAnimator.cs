@@ -12,11 +12,11 @@ public class LoadingAnimator : MonoBehaviour
 
 	public float animationTime;
 
-	float f;
+	float largeDotPosition;
 
 	void Start()
 	{
-		f = 0f;
+		largeDotPosition = 0f;
 	}
 
 	void updateDots()
@@ -24,15 +24,15 @@ public class LoadingAnimator : MonoBehaviour
 		for (int i = 0; i < dots.Length; i++) 
 		{
 			float lerp;
-			if (i >= f)
+			if (i >= largeDotPosition)
 			{
-				lerp = i - f;
+				lerp = i - largeDotPosition;
 			} 
 			else
 			{
-				// Wraps dots behind f, so with 4 dots and f = 3.5, dot 1 gets (4 - 3.5 + 1) / 4 =
-				// 0.375.
-				lerp = (dots.Length - f + i);
+				// Wraps dots behind largeDotPosition, so with 4 dots and largeDotPosition = 3.5, dot 1
+				// gets (4 - 3.5 + 1) / 4 = 0.375.
+				lerp = (dots.Length - largeDotPosition + i);
 			}
 			lerp /= dots.Length;
 			dots[i].sizeDelta = Vector2.Lerp(sizeLarge, sizeSmall, lerp);
@@ -42,13 +42,13 @@ public class LoadingAnimator : MonoBehaviour
 
 	void Update()
 	{		
-		f += Time.deltaTime / animationTime;
+		largeDotPosition += Time.deltaTime / animationTime;
 		updateDots();
-		// Resets only after the last dot, so f ranges over [0, dots.Length) and lerp stays in [0,
-		// 1).
-		if (f >= dots.Length)
+		// Resets only after the last dot, so largeDotPosition ranges over [0, dots.Length) and lerp
+		// stays in [0, 1).
+		if (largeDotPosition >= dots.Length)
 		{
-			f = 0;
+			largeDotPosition = 0;
 		}
 	}
 }
