@@ -22,6 +22,6 @@ public class AspectRatioCanvasSwitcher : MonoBehaviour {
     /// </summary>
     bool isGreaterThan169()
     {
-        return ((float)Screen.height / (float)Screen.width > 1.78f);
+        return (float)Screen.height / Screen.width > 1.78f;
     }
 }

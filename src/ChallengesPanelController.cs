@@ -173,7 +173,7 @@ public class ChallengesPanelController : MonoBehaviour
         int progressNeeded = GameController.instance.achievementsManager.challenges[index].stages[currentLevel];
 
         // For example, 3 of 10 gives 0.3; zero progressNeeded gives infinity or NaN.
-        float percentage = ((float)currentProgress / (float)progressNeeded);
+        float percentage = (float)currentProgress / progressNeeded;
 
         ChallengeCell cell = challengeCells[index];
 

@@ -768,7 +768,7 @@ public class GameController : MonoBehaviour
 			if (section.isIntersection)
 			{
 				float carSpeed = Mathf.Lerp(minCarSpeed, maxCarSpeed, speedScoreModifier);
-				int carCount = (int)Mathf.FloorToInt(Mathf.Lerp(minCarsOnRoad, maxCarsOnRoad, carScoreModifier));
+				int carCount = Mathf.FloorToInt(Mathf.Lerp(minCarsOnRoad, maxCarsOnRoad, carScoreModifier));
 				if (isStart)
 				{
 					section.setRoadInfo(startCarSpeed, startCarsOnRoad);

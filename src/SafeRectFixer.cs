@@ -30,7 +30,7 @@ public class SafeRectFixer : MonoBehaviour
 		anchorMax.y = 1.0f;
 
 		//tall screens get a bit of top room, score moves along
-		if((float)Screen.height / (float)Screen.width > 2.0f)
+		if((float)Screen.height / Screen.width > 2.0f)
 		{
 			anchorMax.y = 0.95f;
 			Vector3 scorePosition = scoreT.localPosition;

@@ -93,8 +93,7 @@ public class TutorialGameController : MonoBehaviour {
         for(int i = 1; i < startSections; i++) {
             GameObject go = GameObject.Instantiate(cashObjectPrefab.gameObject);
             go.name = "Cash" + i;
-            CashController cc = go.GetComponent<CashController>();
-            allCashObjects[i] = cc;
+            allCashObjects[i] = go.GetComponent<CashController>();
         }
 
         playerCash = PlayerPrefs.GetInt("player_cash", 0);
@@ -145,24 +144,22 @@ public class TutorialGameController : MonoBehaviour {
     /// size in 0.1 s.
     /// </summary>
     private IEnumerator animateScore() {
-        Vector3 zero = Vector3.zero;
-        Vector3 one = Vector3.one;
         Vector3 overscale = new Vector3(1.1f, 1.1f, 1.1f);
 
         for(float t = 0f; t <= 1f; t += Time.deltaTime / scoreTransitionTime) {
-            scoreText.transform.localScale = Vector3.Lerp(one, zero, t);
+            scoreText.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.zero, t);
             yield return null;
         }
 
         updateScoreText();
 
         for(float t = 0f; t <= 1f; t += Time.deltaTime / scoreTransitionTime) {
-            scoreText.transform.localScale = Vector3.Lerp(zero, overscale, t);
+            scoreText.transform.localScale = Vector3.Lerp(Vector3.zero, overscale, t);
             yield return null;
         }
 
         for(float t = 0f; t <= 1f; t += Time.deltaTime / 0.1f) {
-            scoreText.transform.localScale = Vector3.Lerp(overscale, one, t);
+            scoreText.transform.localScale = Vector3.Lerp(overscale, Vector3.one, t);
             yield return null;
         }
     }
@@ -193,7 +190,7 @@ public class TutorialGameController : MonoBehaviour {
         // modifier means more obstacles. Lerp clamps t, so past scoreUntilMaxObstacles the value
         // stays at minObstacleChanceModifer. Example: 0.8 to 0.2 over 30 points gives 0.5 at score
         // 15, a 50% chance.
-        obstacleModifier = Mathf.Lerp(maxObstacleChanceModifier, minObstacleChanceModifer, (float)currentScore / (float)scoreUntilMaxObstacles);
+        obstacleModifier = Mathf.Lerp(maxObstacleChanceModifier, minObstacleChanceModifer, (float)currentScore / scoreUntilMaxObstacles);
         StartCoroutine(animateScore());
     }
 
@@ -311,12 +308,12 @@ public class TutorialGameController : MonoBehaviour {
 
             // Both modifiers clamp at 1, so traffic stops growing after scoreUntilMaxCars or
             // scoreUntilMaxSpeed points.
-            float carModifier = ((float)currentScore / (float)scoreUntilMaxCars);
+            float carModifier = (float)currentScore / scoreUntilMaxCars;
             if(carModifier > 1f) {
                 carModifier = 1f;
             }
 
-            float speedModifier = ((float)currentScore / (float)scoreUntilMaxSpeed);
+            float speedModifier = (float)currentScore / scoreUntilMaxSpeed;
             if(speedModifier > 1f) {
                 speedModifier = 1f;
             }

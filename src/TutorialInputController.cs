@@ -57,7 +57,7 @@ public class TutorialInputController : MonoBehaviour {
                     // Accepts drags from rightward through straight down to just short of
                     // leftward. Upward drags leave the angle unchanged but still set speed.
                     if(angle >= 270f && angle < 450f) {
-                        gameController.activeCar.setNewAngle(angleBetweenPoints(startTouchPosition, touch.position), dist, t);
+                        gameController.activeCar.setNewAngle(angle, dist, t);
                     }
                     gameController.activeCar.setNewSpeed(t);
                     dragShowController.setNewActiveTouchPoint(touch.position, t);

@@ -32,8 +32,7 @@ public class Vehicle : MonoBehaviour {
         MeshRenderer mr = transform.GetChild(0).GetComponent<MeshRenderer>();
 
         float width = mr.bounds.size.x;
-        float percent = width / road.getRoadSize();
-        size = percent;
+        size = width / road.getRoadSize();
     }
 
     public void onReset() {
