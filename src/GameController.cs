@@ -539,12 +539,10 @@ public class GameController : MonoBehaviour
 
 	IEnumerator animateScore()
 	{
-		Vector3 startScale = Vector3.zero;
-		Vector3 endScale = Vector3.one;
 		Vector3 overscale = new Vector3(1.1f, 1.1f, 1.1f);
 		for(float t = 0f; t <= 1f; t+= Time.deltaTime / scoreTransitionTime)
 		{
-			scoreText.transform.localScale = Vector3.Lerp(endScale, startScale, t);
+			scoreText.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.zero, t);
 			yield return null;
 		}
 
@@ -552,13 +550,13 @@ public class GameController : MonoBehaviour
 		updateScoreText();
 		for (float t = 0f; t <= 1f; t += Time.deltaTime / scoreTransitionTime)
 		{
-			scoreText.transform.localScale = Vector3.Lerp(startScale, overscale, t);
+			scoreText.transform.localScale = Vector3.Lerp(Vector3.zero, overscale, t);
 			yield return null;
 		}
 
 		for (float t = 0f; t <= 1f; t += Time.deltaTime / 0.1f)
 		{
-			scoreText.transform.localScale = Vector3.Lerp(overscale, endScale, t);
+			scoreText.transform.localScale = Vector3.Lerp(overscale, Vector3.one, t);
 			yield return null;
 		}
 	}
