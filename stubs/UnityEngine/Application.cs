@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor => false;
 
         // Set by Quit; the host ends when it sees it.
         public static bool quitRequested;

@@ -50,7 +50,6 @@ namespace UnityEngine
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.unscaledTime += FrameTime;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             RunStarts();
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)

@@ -45,7 +45,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Drop(key); S.strings[key] = value; Save(); }
 
         public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteKey(string key) { Drop(key); Save(); }
         public static void DeleteAll() { store = new Store(); Save(); }
 
         public static void Save() { File.WriteAllText(m_Path, JsonSerializer.Serialize(S, options)); }

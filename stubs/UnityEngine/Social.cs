@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -21,8 +20,6 @@ namespace UnityEngine
 
         class LocalUser : ILocalUser
         {
-            public bool authenticated => false;
-
             public void Authenticate(Action<bool> callback)
             {
                 Debug.Log("Social: sign-in not available");

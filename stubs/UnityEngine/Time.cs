@@ -9,12 +9,11 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
             timeScale = 1f; fixedDeltaTime = 0.02f;
-            time = unscaledTime = 0f; frameCount = 0;
+            time = unscaledTime = 0f;
             unscaledDeltaTime = Engine.FrameTime; deltaTime = Engine.FrameTime;
         }
     }

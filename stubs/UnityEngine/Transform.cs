@@ -33,7 +33,6 @@ namespace UnityEngine
             Engine.Refresh(gameObject, before);
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         float worldYaw => euler.y + (parentT == null ? 0f : parentT.worldYaw);
