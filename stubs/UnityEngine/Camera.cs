@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Camera (renderer, not rebuilt): a plain pinhole camera for screen rays.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -8,16 +7,6 @@ namespace UnityEngine
     {
         // Vertical field of view in degrees.
         public float fieldOfView { get; set; } = 60f;
-
-        // The first enabled camera tagged "MainCamera", else the first camera on an active object.
-        public static Camera main
-        {
-            get
-            {
-                Camera[] cams = FindObjectsOfType<Camera>();
-                return cams.FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")) ?? cams.FirstOrDefault();
-            }
-        }
 
         // A ray from the camera's position through the screen point (pixels, origin bottom left), turned by the
         // camera's world angles in Unity's order: roll about z, then pitch about x, then yaw about y.

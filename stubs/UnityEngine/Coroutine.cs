@@ -23,7 +23,6 @@ namespace UnityEngine
         internal bool done;
         float resumeTime;
         bool realtime;
-        Coroutine waitingFor;
 
         internal Coroutine(IEnumerator routine) { this.routine = routine; }
 
@@ -31,16 +30,13 @@ namespace UnityEngine
         internal void Step()
         {
             if (done) return;
-            if (waitingFor != null && !waitingFor.done) return;
             if ((realtime ? Time.unscaledTime : Time.time) < resumeTime) return;
-            waitingFor = null;
             resumeTime = 0f;
             if (!routine.MoveNext()) { done = true; return; }
             switch (routine.Current)
             {
                 case WaitForSeconds w: realtime = false; resumeTime = Time.time + w.seconds; break;
                 case WaitForSecondsRealtime r: realtime = true; resumeTime = Time.unscaledTime + r.seconds; break;
-                case Coroutine c: waitingFor = c; break;
             }
         }
     }

@@ -21,7 +21,7 @@ namespace UnityEngine
 
     public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
 
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5 }
 
     public enum LightShadows { None, Hard, Soft }
 

@@ -37,8 +37,6 @@ namespace UnityEngine
             switch (mode)
             {
                 case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
-                case ForceMode.Impulse: return v / mass;
-                case ForceMode.VelocityChange: return v;
                 default: return v * (Time.fixedDeltaTime / mass);
             }
         }
@@ -55,14 +53,11 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
     }
 
     public class Collision
     {
         public GameObject gameObject { get; }
-        public Transform transform => gameObject.transform;
-        public Collider collider { get; }
         public Rigidbody rigidbody { get; }
         public Vector3 relativeVelocity { get; }
         public Vector3 impulse { get; }
@@ -73,14 +68,13 @@ namespace UnityEngine
         internal Collision(GameObject self, GameObject other)
         {
             gameObject = other;
-            collider = Collider.Of(other);
             rigidbody = other.GetComponent<Rigidbody>();
             Rigidbody mine = self.GetComponent<Rigidbody>();
             relativeVelocity = (mine?.velocity ?? Vector3.zero) - (rigidbody?.velocity ?? Vector3.zero);
             Vector3 between = other.transform.position - self.transform.position;
             float mass = mine?.mass ?? 1f;
             impulse = relativeVelocity.magnitude > 0f ? relativeVelocity * mass : between.normalized * mass;
-            contacts = new[] { new ContactPoint { point = (self.transform.position + other.transform.position) * 0.5f, normal = -between.normalized } };
+            contacts = new[] { new ContactPoint { point = (self.transform.position + other.transform.position) * 0.5f } };
         }
     }
 }

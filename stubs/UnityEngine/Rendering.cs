@@ -68,7 +68,6 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
         public void SetFloat(int nameID, float value) { floats[Shader.NameOf(nameID)] = value; }
@@ -114,7 +113,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Sprite : Object { }
